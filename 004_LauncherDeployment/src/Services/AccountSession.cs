@@ -1,0 +1,3 @@
+namespace Launcher.Deployment.Services;
+
+public sealed record AccountSession(long UserId, string UserName);
