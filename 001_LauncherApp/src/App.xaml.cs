@@ -87,7 +87,7 @@ namespace Launcher.App
 
             return new DeploymentOptions
             {
-                AccountServiceBaseUrl = "http://203.0.113.10:5080"
+                AccountServiceBaseUrl = "https://203.0.113.10:5080"
             };
         }
 

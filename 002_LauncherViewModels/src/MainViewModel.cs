@@ -80,15 +80,20 @@ public partial class MainViewModel : ObservableObject
         try
         {
             IReadOnlyList<string> owned = await _entitlements.GetOwnedGameIdsAsync(session.UserId);
+            // A sign-out, or a sign-in as someone else, while the query ran makes this result stale.
+            if (_session != session) return;
             _ownedGameIds = owned.ToHashSet();
             GameList.ApplyOwnership(_ownedGameIds);
             OnGameSelectionChanged(GameList.SelectedGame?.Entry);
         }
         catch
         {
-            // Query errors are swallowed and ownership becomes empty, so later selections report
-            // the game as not owned.
+            if (_session != session) return;
+            // Query errors are swallowed and ownership becomes empty, so the list and the current
+            // selection report the games as not owned.
             _ownedGameIds = new HashSet<string>();
+            GameList.ApplyOwnership(_ownedGameIds);
+            OnGameSelectionChanged(GameList.SelectedGame?.Entry);
         }
     }
 
