@@ -77,16 +77,15 @@ public partial class LoginViewModel : ObservableObject
         {
             IsBusy = true;
             StatusMessage = "처리 중...";
-            AccountSession session = Mode switch
+            // Result is assigned before CloseRequested fires, so a handler that sees true can read
+            // the session.
+            Result = Mode switch
             {
                 ELoginMode.Password => await _client.LoginWithPasswordAsync(LoginId, Password),
                 ELoginMode.Register => await _client.RegisterAsync(LoginId, Password, string.IsNullOrWhiteSpace(DisplayName) ? null : DisplayName),
                 ELoginMode.Guest => await _client.LoginAsync(IdentifyCode),
                 _ => throw new InvalidOperationException(),
             };
-            // Result is assigned before CloseRequested fires, so a handler that sees true can read
-            // the session.
-            Result = session;
             CloseRequested?.Invoke(true);
         }
         catch (Exception ex)

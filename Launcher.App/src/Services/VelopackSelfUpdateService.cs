@@ -17,7 +17,7 @@ namespace Launcher.App.Services
         private UpdateManager? CreateManager()
         {
             if (string.IsNullOrWhiteSpace(_options.UpdateFeedUrl)) return null;
-            return new UpdateManager(_options.UpdateFeedUrl!);
+            return new UpdateManager(_options.UpdateFeedUrl);
         }
 
         public async Task<bool> IsUpdateAvailableAsync(CancellationToken cancellationToken = default)
